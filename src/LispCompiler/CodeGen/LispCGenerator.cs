@@ -105,10 +105,9 @@ public sealed class LispCGenerator
     private static string EmitSubtraction(IReadOnlyList<LispForm> arguments, LispList list)
     {
         RequireCount(arguments, 1, int.MaxValue, list, "-");
-        var first = EmitExpression(arguments[0]);
-        if (arguments.Count == 1) return $"(- {first})"; // unary minus
+        var expression = EmitExpression(arguments[0]);
+        if (arguments.Count == 1) return $"(- {expression})"; // unary minus
 
-        var expression = first;
         for (var i = 1; i < arguments.Count; i++) expression = $"({expression} - {EmitExpression(arguments[i])})";
         return expression;
     }
